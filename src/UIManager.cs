@@ -74,7 +74,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void UpdateBullets(int NumOfBullet)
     {
-        for(int i = NumOfBullet ; i < Bullet.Length ; i++)
+        for(int i = NumOfBullet < 0 ? 0 : NumOfBullet ; i < Bullet.Length ; i++)
         {
             Bullet[i].color = Color.black;
         }
@@ -97,7 +97,7 @@ public class UIManager : MonoBehaviour
     {
         CircleAnimator.SetTrigger("LevelEnd");
         // The best level is saved before the delay, so it is kept even if the scene changes first.
-        if(PlayerPrefs.GetInt("BestLevel",1) < SceneManager.GetActiveScene().buildIndex)
+        if(PlayerPrefs.GetInt("BestLevel",0) < SceneManager.GetActiveScene().buildIndex)
         {
             PlayerPrefs.SetInt("BestLevel",SceneManager.GetActiveScene().buildIndex);
         }

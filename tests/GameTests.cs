@@ -94,7 +94,7 @@ public class GameTests
     {
         Play("PlayGame", "wait 0.5", "k", "wait 1.2");
         Shows("bullets ●●○");
-        Then("k", "wait 1.2", "k", "wait 0.5");
+        Then("k", "k", "k", "wait 0.5");
         Shows("scene 1 | \"Level 1\" | open:  | bullets ○○○");
         Then("wait 1");
         Shows("scene 0 |");
@@ -118,7 +118,7 @@ public class GameTests
     {
         PlayBossLevel();
         Shows("scene 2 | \"Level 2\" | open:  |");
-        Assert.Equal(0, PlayerPrefs.GetInt("BestLevel", 0));
+        Assert.Equal(1, PlayerPrefs.GetInt("BestLevel", 0));
         Then(HitBossThrice.Append("wait 1").ToArray());
         Shows("scene 2 | \"Level 2\" | open: GameCompletePanel |");
         Assert.Equal(2, PlayerPrefs.GetInt("BestLevel", 0));
