@@ -7,7 +7,7 @@ public class GameManager : MonoBehaviour
     [Header("Paricle Effects")]
     public GameObject ExplosionEffect;
     public GameObject SmokeEffect;
-    Animator FireAnimaiton;
+    Animator FireAnimation;
 
     public int NumOfFire;
     public int BossPower;
@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour
     {
         Instance = this;
         // Needs an object named "Gun" with an Animator on it or on a child; otherwise this throws.
-        FireAnimaiton = GameObject.Find("Gun").GetComponentInChildren<Animator>();
+        FireAnimation = GameObject.Find("Gun").GetComponentInChildren<Animator>();
         bossPwr = BossPower;
     }
     // Start is called before the first frame update
@@ -59,6 +59,6 @@ public class GameManager : MonoBehaviour
 
     public void ShowGunFireEffect()
     {
-        FireAnimaiton.SetTrigger("Shoot");
+        FireAnimation.SetTrigger("Shoot");
     }
 }
