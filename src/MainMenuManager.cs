@@ -10,8 +10,7 @@ public class MainMenuManager : MonoBehaviour
     
     private void Awake() 
     {
-        // Shows 0 until a level has been completed, while onLevelComplete treats a missing value
-        // as 1.
+        // Shows 0 until a level has been completed.
         BestLevelText.text = "Level " + PlayerPrefs.GetInt("BestLevel",0);
         AudioManager.Instance.BackgroundMusic.volume = 0.01f;
     }
